@@ -144,10 +144,10 @@ public class GameController1 : MonoBehaviour
 		DeathCounter++;
 		GoogleAds.Instance.showBVAdd (true);
 
-		// The interstitial shows only on the tenth death. The counter is never reset here, so it
-		// appears once.
+		// The interstitial shows on every tenth death; the count starts again when it shows.
 		if (DeathCounter == 10) {
 			GoogleAds.Instance.showIntAdd ();
+			DeathCounter = 0;
 		}
 
 

@@ -30,7 +30,6 @@ public class MonkeyController : MonoBehaviour
         if (!GameController.PAUSE && !GameController.GAMEOVER && !GameController.CONFIG)
         {
 			if (Input.touchCount > 0) {
-				if (Input.GetTouch (0).phase == TouchPhase.Began) {
 					if (Input.GetTouch (0).position.y < Screen.height * 0.8f) {
 						// With two fingers down, a new touch from either of them flips the side.
 						if (Input.touchCount == 1) {
@@ -47,7 +46,6 @@ public class MonkeyController : MonoBehaviour
 							}
 						}
 					}
-				}
 			}
 			// Slides 15 units per second toward the side column and stops exactly on it.
 			if (left) {
