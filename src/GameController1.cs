@@ -116,7 +116,8 @@ public class GameController1 : MonoBehaviour
 				}
 
 				goBough = myBoughT.gameObject;
-				goBough.transform.SetParent (goMove.transform);
+				// Hangs on the top trunk, so that it is destroyed with that trunk once scrolled past.
+				goBough.transform.SetParent (nextTreeTrunk.transform);
 
 				nextBoughAnkorLeft = goBough.transform.GetChild (1);
 				nextBoughAnkorRight = goBough.transform.GetChild (2);

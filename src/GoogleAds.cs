@@ -93,6 +93,7 @@ public class GoogleAds {
 	public void destroyBVAd(){
 		if (bannerView != null) {
 			bannerView.Destroy ();
+			bannerView = null;
 		}
 	}
 

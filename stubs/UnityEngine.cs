@@ -23,9 +23,13 @@ namespace UnityEngine
 		public static GameObject Instantiate (GameObject original) => original.Clone (original.name + "(Clone)");
 
 		/// <summary>
-		/// Takes a game object and its children out of the scene.
+		/// Takes a game object off its parent, and it and its children out of the scene.
 		/// </summary>
-		public static void Destroy (Object obj) => ((GameObject)obj).Remove ();
+		public static void Destroy (Object obj)
+		{
+			((GameObject)obj).transform.SetParent (null);
+			((GameObject)obj).Remove ();
+		}
 
 		/// <summary>
 		/// The components of type T on the active objects of the scene.

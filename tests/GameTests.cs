@@ -244,7 +244,8 @@ public class GameTests
 		GoogleAds.Instance.showIntAdd ();
 		GoogleAds.Instance.destroyIntAd ();
 		GoogleAds.Instance.destroyBVAd ();
-		Assert.Equal (new [] { "banner B loaded", "banner B hidden", "banner B shown", "interstitial I shown", "interstitial I destroyed", "banner B destroyed" },
+		GoogleAds.Instance.showBVAdd (true);
+		Assert.Equal (new [] { "banner B loaded", "banner B hidden", "banner B shown", "interstitial I shown", "interstitial I destroyed", "banner B destroyed", "banner B loaded" },
 			output.ToString ().Replace ("YOUR_BANNER_AD_UNIT_ID", "B").Replace ("YOUR_INTERSTITIAL_AD_UNIT_ID", "I").Replace ("ad: ", "").Split ('\n', StringSplitOptions.RemoveEmptyEntries));
 	}
 
@@ -257,10 +258,14 @@ public class GameTests
 		Assert.True (boughs > 3);
 		Assert.Equal ("" + (boughs - 1), Shown ("txtPoints"));
 		Assert.Equal (new [] { "Trunk", "Trunk(Clone)" }, Object.FindObjectsOfType<SpriteRenderer> ().Select (r => r.gameObject.name).Where (n => n.StartsWith ("Trunk")));
+		// Boughs scrolled past go with their trunk.
+		Run ("wait 2000");
+		string points = Shown ("txtPoints");
+		Assert.True (int.Parse (points) > 100 && Object.FindObjectsOfType<Collider2D> ().Length < 20);
 		for (int i = 0; i < 20; i++) {
 			Run ("click GameController1.showGameOverScreen", "click GameController1.Replay");
 		}
-		Assert.Equal ("" + (boughs - 1), Shown ("txtCurrentScore"));
+		Assert.Equal (points, Shown ("txtCurrentScore"));
 		Assert.Equal (2, Count ("interstitial YOUR_INTERSTITIAL_AD_UNIT_ID shown"));
 		Assert.True (GameController1.PAUSE);
 	}
