@@ -27,8 +27,9 @@ namespace UnityEngine
 		/// </summary>
 		public static void Destroy (Object obj)
 		{
-			((GameObject)obj).transform.SetParent (null);
-			((GameObject)obj).Remove ();
+			var gameObject = (GameObject)obj;
+			gameObject.transform.SetParent (null);
+			gameObject.Remove ();
 		}
 
 		/// <summary>
