@@ -350,10 +350,10 @@ public class GameController : MonoBehaviour
         }
 
 		// Bananas earned are the points times the final multiplier, e.g. 250 × 3 = 750.
-		int tmp = Points * multiplikator;
+		int newBananas = Points * multiplikator;
 
-		txtNewBananasGameOver.text = ""+tmp;
-		Shop.COINS += tmp;
+		txtNewBananasGameOver.text = ""+newBananas;
+		Shop.COINS += newBananas;
         txtBananasGameOver.text = "" + Shop.COINS;
 
         PlayerPrefs.SetInt("Bananas", Shop.COINS);
