@@ -11,7 +11,7 @@ public class GoogleAds {
 	BannerView bannerView;
 
 	string adBannerID = "";
-	string adInitID = "";
+	string adInterstitialID = "";
 
 	private static GoogleAds _instance = null;
 	public static GoogleAds Instance{
@@ -26,7 +26,7 @@ public class GoogleAds {
 	public GoogleAds(){
 		_instance = this;
 		adBannerID = "YOUR_BANNER_AD_UNIT_ID";
-		adInitID = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+		adInterstitialID = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 	}
 
 	/// <summary>
@@ -47,7 +47,7 @@ public class GoogleAds {
 			interstitial.Destroy ();
 		}
 
-		interstitial = new InterstitialAd (adInitID);
+		interstitial = new InterstitialAd (adInterstitialID);
 
 		interstitial.OnAdLoaded += HandleAdLoaded;
 
